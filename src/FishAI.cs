@@ -78,7 +78,7 @@ public class FishAI : MonoBehaviour {
 
         if(_fishKind == KindOfFish.crab)
         {
-            Invoke("DisableGravityBy", 1);
+            Invoke("DisableGravityBy1", 1);
         }
 
     }

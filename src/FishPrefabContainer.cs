@@ -71,13 +71,16 @@ public class FishPrefabContainer : MonoBehaviour
     }
 
     public void HandleSpawns()
-    {                    
+    {
+        numberOfFishesEated++;
+        if (numberOfFishesSpawn < maxToSpawn && numberOfFishesEated >= numberOfFishesSpawn)
+            StartCoroutine(LoadSomeFishes());
     }
 
 
     public void LoadFishes()
     {
-         
+        StartCoroutine(LoadSomeFishes());
     }
 
     /// <summary>

@@ -143,6 +143,7 @@ public class GameManager : MonoBehaviour {
         int currentPlayerNo = GameData.GetCurrentPlayerNo();
         player[currentPlayerNo].SetActive(true);
         PlayerFeatures _features = GameData.GetPlayerFeature(GameData.GetCurrentPlayerNo());
+        _playerFeature = _features;
         float sizeNow = float.Parse(GameData.GetPlayer("Size", currentPlayerNo));
         // The grow-by-ad offer only appears while the stored size is below this whale's maxSize.
         // Until the player answers, Update does nothing because isGamePause is set.
@@ -181,7 +182,7 @@ public class GameManager : MonoBehaviour {
                 runImage.fillAmount -= 0.01f;
             }
         }
-        else if (Input.touchCount < 1 && WhaleController.instance.boostForce == 2) {
+        else if (Input.touchCount < 1 && WhaleController.instance.boostForce == 3) {
             WhaleController.instance.boostForce = 1;
         }
     }
@@ -371,7 +372,7 @@ public class GameManager : MonoBehaviour {
     public void IncreaseBoost(int val) {
         currentBoost += val;
         CheckAndSavePlayerFeature();
-        player[GameData.GetCurrentPlayerNo()].GetComponent<WhaleController>().IncreaseForceSpeed(currentSpeed);
+        player[GameData.GetCurrentPlayerNo()].GetComponent<WhaleController>().IncreaseBoostSpeed(currentBoost);
     }
 
     public void IncreaseSpeed(int val) {
@@ -754,7 +755,7 @@ public class GameManager : MonoBehaviour {
         // Resetting the start time keeps the time spent in the pop-up out of the timer and the
         // survive bonus.
         _startTime = Time.time;
-        player[0].GetComponent<Rigidbody>().isKinematic = false;
+        player[GameData.GetCurrentPlayerNo()].GetComponent<Rigidbody>().isKinematic = false;
     }
 
     public void WatchToIncreaseWhaleSize() {

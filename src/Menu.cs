@@ -392,9 +392,7 @@ public class Menu : MonoBehaviour
     {
         StartCoroutine(ShowAd("upgradepage", 1.45f, 1.65f));
 
-        // Always redraws character 1, although index_PS keeps its previous value, so after a
-        // return the details can differ from the selected character.
-        SetPlayerDetail(1);
+        SetPlayerDetail(index_PS);
         currentPage = "PlayerSelection";
         Animate(featurePanel_PS, "In");
         Animate(playBtn_PS, "In");

@@ -139,12 +139,12 @@ public class WhaleController : MonoBehaviour
 	
 	public void IncreaseBoostSpeed(int val)
 	{
-		boostSpeed += val/1000;
+		boostSpeed += val/1000f;
 	}
 	
 	public void IncreaseForceSpeed(int val)
 	{
-		forceSpeed += val/1000;
+		forceSpeed += val/1000f;
 	}
 	
     public bool isDie=false;
