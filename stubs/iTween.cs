@@ -42,13 +42,15 @@ public class iTween : MonoBehaviour
 
     float Number(string key, float otherwise) => args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise;
 
+    bool Local => args.ContainsKey("islocal") && (bool)args["islocal"];
+
     Vector3 Current
     {
-        get => kind == "scale" ? transform.localScale : args.ContainsKey("islocal") && (bool)args["islocal"] ? transform.localPosition : transform.position;
+        get => kind == "scale" ? transform.localScale : Local ? transform.localPosition : transform.position;
         set
         {
             if (kind == "scale") transform.localScale = value;
-            else if (args.ContainsKey("islocal") && (bool)args["islocal"]) transform.localPosition = value;
+            else if (Local) transform.localPosition = value;
             else transform.position = value;
         }
     }

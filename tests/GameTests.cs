@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -63,7 +62,7 @@ public class GameTests
         var s = new Session();
         s.Play();
         s.Do("wait 8");
-        Assert.Equal(48, Engine.Objects.Count(g => g.GetComponent<FishAI>() != null));
+        Assert.Equal(48, Session.Fish());
         Assert.Contains("children=10", s.Show("SmallFishP"));
         Assert.Contains("children=3", s.Show("MantaP"));
         Assert.DoesNotContain("velocity=(0.000, 0.000, 0.000)", s.Show("JellyFish(Clone)"));

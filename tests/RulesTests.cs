@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -96,9 +95,9 @@ public class RulesTests
         Assert.Contains("gravity=True", s.Show("Crab(Clone)"));
         s.Do("wait 0.6");
         Assert.Contains("gravity=False", s.Show("Crab(Clone)"));
-        int fish = Engine.Objects.Count(g => g.GetComponent<FishAI>() != null);
+        int fish = Session.Fish();
         s.Do("trigger Crab(Clone)/Alert Air");
-        Assert.Equal(fish - 1, Engine.Objects.Count(g => g.GetComponent<FishAI>() != null));
+        Assert.Equal(fish - 1, Session.Fish());
     }
 
     [Fact]
@@ -136,12 +135,12 @@ public class RulesTests
         s.Do("wait 8");
         FishPrefabContainer.numberOfFishesEated = 47;
         s.Do("trigger EatArea SmallFish(Clone)", "wait 0.1");
-        Assert.Equal(48 + 10, Engine.Objects.Count(g => g.GetComponent<FishAI>() != null));
+        Assert.Equal(48 + 10, Session.Fish());
         s.Do("wait 8");
         (FishPrefabContainer.numberOfFishesSpawn, FishPrefabContainer.numberOfFishesEated) = (200, 199);
-        int fish = Engine.Objects.Count(g => g.GetComponent<FishAI>() != null);
+        int fish = Session.Fish();
         s.Do("trigger EatArea SmallFish(Clone)", "wait 0.1");
-        Assert.Equal(fish, Engine.Objects.Count(g => g.GetComponent<FishAI>() != null));
+        Assert.Equal(fish, Session.Fish());
     }
 
     [Fact]

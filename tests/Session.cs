@@ -33,6 +33,9 @@ public class Session
 
     public string Show(string name) => Do("show " + name);
 
+    /// <summary>How many fish the sea holds.</summary>
+    public static int Fish() => System.Linq.Enumerable.Count(Engine.Objects, g => g.GetComponent<FishAI>() != null);
+
     /// <summary>The fill that show gives for an image.</summary>
     public static float Fill(string shown) => float.Parse(shown.Split(" fill=")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
 
