@@ -563,6 +563,7 @@ public class FishAI : MonoBehaviour {
                     {
                         GameManager.instance.OnMissionValueCollected();
                     }
+                    GameManager.instance.IncreaseScoreBy(scoreValue);
                     GameManager.instance.IncreaseWeight(weight);
                     GameManager.instance.IncreaseHealthByPercentBaseOnCurrentHealth(healthToGive);
                     GameManager.instance.LoadBloodContinuouslyBy(WhaleController.instance.bloodPoint, 8);

@@ -152,6 +152,9 @@ public class GameManager : MonoBehaviour {
             HideInGameContent();
             ShowPopUp(page_increaseWhaleSize);
         }
+        else {
+            player[currentPlayerNo].GetComponent<Rigidbody>().isKinematic = false;
+        }
     }
 
     void SetBarValues() {
@@ -238,6 +241,10 @@ public class GameManager : MonoBehaviour {
     }
 
     void LoadResult() {
+        // The result panel, and the mission reward with it, is given only the first time it opens.
+        if (resultPanel.activeInHierarchy) {
+            return;
+        }
         if (isMissionCompleted) {
             StartCoroutine(ShowAd("levelcom", 0.45f, 0.65f));
             Invoke("SubmitScoreToLead", .25f);
@@ -253,11 +260,6 @@ public class GameManager : MonoBehaviour {
             ShowCBannerAd();
             StartCoroutine(ShowAd("levelfail", 0.45f, 0.65f));
             failedTitle.SetActive(true);
-        }
-        // The result panel is filled in only the first time it opens. The reward block above sits
-        // before this check.
-        if (resultPanel.activeInHierarchy) {
-            return;
         }
         AddGems();
         HideInGameContent();
@@ -305,6 +307,7 @@ public class GameManager : MonoBehaviour {
     public void OnObjectCollected(string objName) {
         switch (objName) {
             case "Treasure": {
+                    bonusObjectCollect++;
                     ShowText("Treasure Collected", transform.position, 1);
                     MessageSubBar("You Get Some Coins and Stars", 1);
                     GameData.SetCoins(GameData.GetCoins() + 20);
@@ -382,17 +385,17 @@ public class GameManager : MonoBehaviour {
     }
 
     void CheckAndSavePlayerFeature() {
-        // The counters are compared for exact equality. They reset and save one step only when
-        // they land exactly on 1000 or 100.
-        if (currentWeight == 1000) {
+        // A counter that reaches 1000 (weight) or 100 (boost, speed) saves one step and starts
+        // again from 0.
+        if (currentWeight >= 1000) {
             currentWeight = 0;
             IncreasePlayer("Size");
         }
-        if (currentBoost == 100) {
+        if (currentBoost >= 100) {
             currentBoost = 0;
             IncreasePlayer("Boost");
         }
-        if (currentSpeed == 100) {
+        if (currentSpeed >= 100) {
             currentSpeed = 0;
             IncreasePlayer("Speed");
         }

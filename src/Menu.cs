@@ -464,7 +464,7 @@ public class Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Deducts the maximise price and shows success; no stat values are changed in this method.
+    /// Deducts the maximise price, saves the chosen whale's maximum stats and shows success.
     /// </summary>
     public void OnConfirmMax()
     {
@@ -473,6 +473,11 @@ public class Menu : MonoBehaviour
         {
             GameData.SetCoins(GameData.GetCoins() - priceMaxAll[index_PS]);
             UpdateCurrency();
+            PlayerFeatures max = GameData.GetPlayerFeature(index_PS);
+            GameData.SetPlayer("Size", index_PS, max.maxSize);
+            GameData.SetPlayer("Speed", index_PS, max.maxSpeed);
+            GameData.SetPlayer("Boost", index_PS, max.maxBoost);
+            SetPlayerDetail(index_PS);
             HidePopUp(page_maxPlayer);
             ShowPopUp(page_successMax);
 
@@ -816,6 +821,7 @@ public class Menu : MonoBehaviour
                 rewardType = "";
                 GameData.SetCoins(GameData.GetCoins() + 1000);
                 GameData.SetStars(GameData.GetStars() + 200);
+                UpdateCurrency();
                 ShowPopUp(page_getStarsAndCoins);
             }
             else

@@ -34,10 +34,11 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_SwimmingPushesTurnsAndZonesSwitchGravity()
+    public void G2_AWhaleAtItsMaxSizeSwimsAtOnceTurnsAndZonesSwitchGravity()
     {
-        var s = new Session();
-        s.Play();
+        var s = new Session(() => GameData.SetPlayer("Size", 1, 0.4f));
+        s.Play(decline: false);
+        Assert.Contains("active=False", s.Show("page_increaseWhaleSize"));
         string rotated = s.Show("ObjectToRotate");
         s.Do("axis 0 1", "wait 1");
         string whale = s.Show("player[1]");
@@ -69,7 +70,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_EatingASmallFishScoresGrowsHealsAndRemovesIt()
+    public void G4_EatingAFishScoresGrowsHealsAndRemovesIt()
     {
         var s = new Session(() => Session.Unlock(2));
         s.Play(2);
@@ -85,6 +86,8 @@ public class GameTests
         Assert.Equal(health * 1.1f, Session.Fill(s.Show("healthImage")), 2);
         s.Do("wait 2.1");
         Assert.Contains("children=9", s.Show("SmallFishP"));
+        s.Do("trigger SwordFish(Clone)/MouthArea player[1]");
+        Assert.Contains("text=\"30\"", s.Show("pointText"));
     }
 
     [Fact]
@@ -222,10 +225,10 @@ public class GameTests
     }
 
     [Fact]
-    public void G13_PauseFreezesTheRunAndRetryShowsTheResult()
+    public void G13_PauseFreezesTheRunAndRetryShowsTheResultAndPaysTheRewardOnce()
     {
-        var s = new Session();
-        s.Play();
+        var s = new Session(() => Session.Unlock(5));
+        s.Play(5);
         s.Do("wait 1", "call ShowPausePage");
         string health = s.Show("healthImage");
         s.Do("wait 3");
@@ -233,9 +236,12 @@ public class GameTests
         Assert.Contains("active=True", s.Show("pausePanel"));
         s.Do("call HidePausePage", "wait 1");
         Assert.NotEqual(health, s.Show("healthImage"));
+        s.Do("call OnMissionValueCollected", "call OnMissionValueCollected", "call IncreaseHealthByPercentBaseOnHealth -1", "wait 0.1");
         s.Do("call ShowPausePage", "call OnRetryAtPause");
         Assert.Contains("active=True", s.Show("resultPanel"));
         Assert.Contains("active=False", s.Show("pausePanel"));
+        s.Do("wait 2.1");
+        Assert.Equal((1100, 720), (GameData.GetCoins(), GameData.GetStars()));
     }
 
     [Fact]
@@ -243,15 +249,16 @@ public class GameTests
     {
         var s = new Session();
         s.Play();
-        s.Do("wait 2.5", "call OnHome", "wait 1");
+        s.Do("wait 2.5", "trigger TreasurePoint player[1]", "trigger Treasure(Clone) player[1]", "call OnHome", "wait 1");
         Assert.Contains("active=True", s.Show("resultPanel"));
         Assert.Contains("text=\"15\"", s.Show("surviveBonus_Txt_COM"));
-        Assert.Contains("text=\"15\"", s.Show("totalTxt_COM"));
+        Assert.Contains("text=\"10\"", s.Show("bonusObjTxt_COM"));
+        Assert.Contains("text=\"25\"", s.Show("totalTxt_COM"));
         Assert.Equal(2, GameData.GetCurrentMissioNo());
         s.Do("call ShowRatePanel");
         Assert.Contains("active=False", s.Show("resultPanel"));
         s.Do("call OnCloseRatePanel", "call WatchToGetCoinsAtResult");
-        Assert.Equal(100, GameData.GetCoins());
+        Assert.Equal(120, GameData.GetCoins());
         Assert.Contains("active=True", s.Show("page_successGetCoinsAtResult"));
         s.Do("call OnResultClose");
         Assert.Contains("active=True", s.Show("loadingObj"));

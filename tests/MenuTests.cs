@@ -140,7 +140,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M10_MaxAllShowsThePriceAndTakesItOnConfirm()
+    public void M10_MaxAllShowsThePriceAndOnConfirmTakesItAndMaxesTheWhale()
     {
         var s = new Session(() => GameData.SetCoins(6000));
         s.Choose(1);
@@ -148,6 +148,8 @@ public class MenuTests
         Assert.Contains("text=\"5000\"", s.Show("costIntMaxPanel"));
         s.Do("wait 0.4", "call OnConfirmMax");
         Assert.Equal(1000, GameData.GetCoins());
+        Assert.Equal(("0.4", "13", "3"), (GameData.GetPlayer("Size", 1), GameData.GetPlayer("Speed", 1), GameData.GetPlayer("Boost", 1)));
+        Assert.Contains("fill=0.250", s.Show("sizeFillingBar"));
         Assert.Contains("active=True", s.Show("page_successMax"));
         Assert.Contains("active=False", s.Show("page_maxPlayer"));
         s.Do("wait 0.4", "call OnConfirmMax");
@@ -188,6 +190,7 @@ public class MenuTests
         s.Do("wait 8", "focus 1");
         Assert.Equal(1000, GameData.GetCoins());
         Assert.Equal(200, GameData.GetStars());
+        Assert.Contains("text=\"1000\"", s.Show("coinsTxt"));
         Assert.Contains("active=True", s.Show("page_getStarsAndCoins"));
     }
 

@@ -48,16 +48,16 @@ public class RulesTests
     }
 
     [Fact]
-    public void Upgrades_StepOnlyOnExactCountersAndStopAtTheWhalesMax()
+    public void Upgrades_StepWhenACounterReachesItsMarkRestartFromZeroAndStopAtTheWhalesMax()
     {
         var s = new Session();
         s.Play();
-        s.Do("call IncreaseWeight 999", "call IncreaseBoost 150", "call IncreaseSpeed 99");
+        s.Do("call IncreaseWeight 999", "call IncreaseBoost 99", "call IncreaseSpeed 99");
         Assert.Equal(("0.3", "1", "7"), (GameData.GetPlayer("Size", 1), GameData.GetPlayer("Boost", 1), GameData.GetPlayer("Speed", 1)));
-        s.Do("call IncreaseWeight 1", "call IncreaseSpeed 1");
+        s.Do("call IncreaseWeight 20", "call IncreaseBoost 1", "call IncreaseSpeed 2");
+        Assert.Equal(("0.4", "1.1", "7.1"), (GameData.GetPlayer("Size", 1), GameData.GetPlayer("Boost", 1), GameData.GetPlayer("Speed", 1)));
+        s.Do("call IncreaseSpeed 99", "call IncreaseWeight 1000");
         Assert.Equal(("0.4", "7.1"), (GameData.GetPlayer("Size", 1), GameData.GetPlayer("Speed", 1)));
-        s.Do("call IncreaseWeight 1000");
-        Assert.Equal("0.4", GameData.GetPlayer("Size", 1));
     }
 
     [Fact]
