@@ -36,10 +36,7 @@ namespace UnityEngine
         /// <summary>A fresh start of the program: no objects, time 0, saved data read again.</summary>
         public static void Reset(int seed = 1)
         {
-            foreach (var g in Scene.ToArray()) Kill(g);
-            invokes.Clear();
-            coroutines.Clear();
-            destroys.Clear();
+            Unload();
             ignored.Clear();
             now = fixedNow = 0;
             frame = 0;
@@ -110,14 +107,20 @@ namespace UnityEngine
             if (sceneToLoad == null) return;
             string name = sceneToLoad;
             sceneToLoad = null;
-            foreach (var g in Scene.ToArray()) Kill(g);
-            invokes.Clear();
-            coroutines.Clear();
-            destroys.Clear();
+            Unload();
             loading++;
             builders[name]();
             loading--;
             foreach (var g in Scene.Where(g => g.transform.parent == null).ToList()) Awaken(g);
+        }
+
+        // What a scene leaves behind when it goes: its objects, invokes, coroutines and pending destructions.
+        static void Unload()
+        {
+            foreach (var g in Scene.ToArray()) Kill(g);
+            invokes.Clear();
+            coroutines.Clear();
+            destroys.Clear();
         }
 
         /// <summary>The engine's report that other entered trigger: both sides get OnTriggerEnter, then OnTriggerStay.</summary>
