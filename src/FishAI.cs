@@ -256,16 +256,16 @@ public class FishAI : MonoBehaviour {
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(0, 180, lookVal), (flipRotation * Time.deltaTime));
                 break;
             case Direction.leftdown:
-                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 180, lookVal), (flipRotation * Time.deltaTime));
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 0, lookVal), (flipRotation * Time.deltaTime));
                 break;
             case Direction.rightdown:
-                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 0, lookVal), (flipRotation * Time.deltaTime));
-                break;
-            case Direction.leftup:
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 180, lookVal), (flipRotation * Time.deltaTime));
                 break;
-            case Direction.rightup:
+            case Direction.leftup:
                 transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 0, lookVal), (flipRotation * Time.deltaTime));
+                break;
+            case Direction.rightup:
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(ranDirVal, 180, lookVal), (flipRotation * Time.deltaTime));
                 break;
 
         }

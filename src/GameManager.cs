@@ -354,8 +354,8 @@ public class GameManager : MonoBehaviour {
             isMissionCompleted = true;
         }
         // Checked on every bar update. CanGiveGems only matches the next gem's threshold, so each
-        // gem is given once.
-        if (CanGiveGems()) {
+        // gem is given once, and every threshold the bar has passed gives its gem in order.
+        while (CanGiveGems()) {
             GiveGem();
         }
     }

@@ -44,7 +44,7 @@ public class RulesTests
         var s = new Session(() => Session.Unlock(5));
         s.Play(5);
         s.Do("call OnMissionValueCollected", "call OnMissionValueCollected", "call OnHome", "wait 1.1");
-        Assert.Equal(2, GameData.GetMissionGems(5));
+        Assert.Equal(3, GameData.GetMissionGems(5));
     }
 
     [Fact]
