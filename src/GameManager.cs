@@ -341,6 +341,12 @@ public class GameManager : MonoBehaviour {
         // Example: with missionValue 6, three points give 0.5, which earns the first gem.
         // Image.fillAmount is clamped to the range 0 to 1.
         missionFillingBar.fillAmount = ((float)currentValue) / (currentMission.missionValue);
+        // Checked on every bar update. CanGiveGems only matches the next gem's threshold, so each
+        // gem is given once, and every threshold the bar has passed gives its gem in order.
+        // The gems come before the completion, so that "MISSION COMPLETED" is the last message.
+        while (CanGiveGems()) {
+            GiveGem();
+        }
         if (missionFillingBar.fillAmount >= 1) {
             // The next mission is unlocked and announced only once. Later calls just keep the flag
             // set.
@@ -352,11 +358,6 @@ public class GameManager : MonoBehaviour {
                 PlaySoundClip(popUp);
             }
             isMissionCompleted = true;
-        }
-        // Checked on every bar update. CanGiveGems only matches the next gem's threshold, so each
-        // gem is given once, and every threshold the bar has passed gives its gem in order.
-        while (CanGiveGems()) {
-            GiveGem();
         }
     }
 

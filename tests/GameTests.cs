@@ -159,6 +159,7 @@ public class GameTests
         Assert.Contains("fill=1.000", s.Show("missionFillingBar"));
         Assert.Contains("fill=1.000", s.Show("gemsBarImage"));
         Assert.True(GameData.IsMissionUnlock(10));
+        Assert.Contains("text=\"MISSION COMPLETED\"", s.Show("messageSubBarText[0]"));
         s.Do("call OnHome", "wait 1.1");
         Assert.Contains("active=True", s.Show("comTitle"));
         Assert.Equal(3, GameData.GetMissionGems(9));
@@ -175,7 +176,7 @@ public class GameTests
         Assert.Contains("text=\"30\"", s.Show("onlySecondsText"));
         Assert.Contains("fill=0.500", s.Show("missionFillingBar"));
         s.Do("call IncreaseHealthByPercentBaseOnHealth 1", "wait 30.1");
-        Assert.Contains("text=\"MISSION COMPLETED\"", s.Show("messageSubBarText[0]"));
+        Assert.Contains("text=\"MISSION COMPLETED\"", s.Show("messageSubBarText[1]"));
         Assert.True(GameData.IsMissionUnlock(2));
         s.Do("wait 5");
         Assert.Contains("text=\"\"", s.Show("onlySecondsText"));

@@ -43,7 +43,9 @@ public class RulesTests
     {
         var s = new Session(() => Session.Unlock(5));
         s.Play(5);
-        s.Do("call OnMissionValueCollected", "call OnMissionValueCollected", "call OnHome", "wait 1.1");
+        s.Do("call OnMissionValueCollected", "call OnMissionValueCollected");
+        Assert.Contains("text=\"MISSION COMPLETED\"", s.Show("messageSubBarText[0]"));
+        s.Do("call OnHome", "wait 1.1");
         Assert.Equal(3, GameData.GetMissionGems(5));
     }
 
