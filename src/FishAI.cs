@@ -17,7 +17,7 @@ public class FishAI : MonoBehaviour {
     public bool isTarget;
     Quaternion _lookRotation;
     Vector3 _direction;
-    GameObject followPoistionForAttack;
+    GameObject followPositionForAttack;
     [Range(0, 20)]
     public float forwardMovement;
 
@@ -184,13 +184,13 @@ public class FishAI : MonoBehaviour {
     #region Attack
     void Attack()
     {
-        if (!attack || _currentState != FishState.attack || followPoistionForAttack == null)
+        if (!attack || _currentState != FishState.attack || followPositionForAttack == null)
         {
             return;
         }
         // Steers toward the whale point chosen in SetFollowPointForAttack, and pins x to 0 so the
         // fish stays on the play plane.
-        _direction = (followPoistionForAttack.transform.position - transform.position).normalized;
+        _direction = (followPositionForAttack.transform.position - transform.position).normalized;
         _lookRotation = Quaternion.LookRotation(_direction);
         transform.rotation = Quaternion.Slerp(transform.rotation, _lookRotation, Time.deltaTime * flipRotation);
         Vector3 pos = new Vector3(0, transform.position.y, transform.position.z);
@@ -462,17 +462,17 @@ public class FishAI : MonoBehaviour {
             return;
         }
         // Tail point is the default, so swordfish and other kinds attack the tail.
-        followPoistionForAttack = WhaleController.instance.tailPoint;
+        followPositionForAttack = WhaleController.instance.tailPoint;
         switch (_fishKind)
         {           
             case KindOfFish.cuvier:
-                followPoistionForAttack = WhaleController.instance.cuvierPoint;
+                followPositionForAttack = WhaleController.instance.cuvierPoint;
                 break;
             case KindOfFish.hammershark:
-                followPoistionForAttack = WhaleController.instance.hammerPoint;
+                followPositionForAttack = WhaleController.instance.hammerPoint;
                 break;
             case KindOfFish.manta:
-                followPoistionForAttack = WhaleController.instance.mantaPoint;
+                followPositionForAttack = WhaleController.instance.mantaPoint;
                 break;
         }
     }

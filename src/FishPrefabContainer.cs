@@ -48,7 +48,7 @@ public class FishPrefabContainer : MonoBehaviour
     GameObject _smallFishP;
     GameObject _smallFishSetP;
     GameObject _sharksP;
-    GameObject _jelyP;    
+    GameObject _jellyP;    
     GameObject _swordFishP;
     GameObject _tunasP;
     GameObject _cuvierP;
@@ -101,7 +101,7 @@ public class FishPrefabContainer : MonoBehaviour
         numberOfFishesSpawn += 3;
         yield return new WaitForSeconds(1f);
 
-        LoadFish(jellyFish, 8, jellyFishesPoints, _jelyP, "JellyFish");
+        LoadFish(jellyFish, 8, jellyFishesPoints, _jellyP, "JellyFish");
         numberOfFishesSpawn += 8;
         yield return new WaitForSeconds(1f);
 
@@ -130,10 +130,10 @@ public class FishPrefabContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns noOf fish of a kind picked by fishName at random spots in the given bounds. boudaryZ
-    /// and boundadyY are (min, max) pairs, and x is always set to zero.
+    /// Spawns noOf fish of a kind picked by fishName at random spots in the given bounds. boundaryZ
+    /// and boundaryY are (min, max) pairs, and x is always set to zero.
     /// </summary>
-    public void LoadFishByTrigger(string fishName, int noOf, Vector2 boudaryZ, Vector2 boundadyY, string name)
+    public void LoadFishByTrigger(string fishName, int noOf, Vector2 boundaryZ, Vector2 boundaryY, string name)
     {        
 
         GameObject parentTo = null;
@@ -161,7 +161,7 @@ public class FishPrefabContainer : MonoBehaviour
                 break;
 
             case "JellyFish":
-                parentTo = _jelyP;
+                parentTo = _jellyP;
                 fish = jellyFish;
                 break;
             case "Manta":
@@ -212,8 +212,8 @@ public class FishPrefabContainer : MonoBehaviour
             GameObject f = (GameObject)Instantiate(fish[rand]);
             f.transform.position = new Vector3(
                                                     0,
-                                                    Random.Range(boundadyY.x, boundadyY.y),                                                    
-                                                    Random.Range(boudaryZ.x, boudaryZ.y)
+                                                    Random.Range(boundaryY.x, boundaryY.y),                                                    
+                                                    Random.Range(boundaryZ.x, boundaryZ.y)
                                                     );
             f.transform.parent = parentTo.transform;
 

@@ -14,7 +14,7 @@ public class GameData : MonoBehaviour {
         PlayerPrefs.SetInt("CurrentMissionNo", val);
     }
 
-    public static int GetCurrentMissioNo()
+    public static int GetCurrentMissionNo()
     {
         return PlayerPrefs.GetInt("CurrentMissionNo", 1);
     }

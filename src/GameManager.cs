@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour {
 
     public GameObject textPrefab, bloodEffect, waterEffectIn, waterEffectOut, coinsEffect;
 
-    private bool isTimerTargetd;
+    private bool isTimerTargeted;
     private float jumpTime;
 
     public GameObject[] player;
@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour {
     float currentFishCollectedTime;
 
     int xType = 1;
-    private Coroutine xRoutin;
+    private Coroutine xRoutine;
 
     public GameObject RatePanel;
     public GameObject pausePanel;
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour {
 
     void CheckIsTargeted() {
         switch (GameData.currentMission.missionType) {
-            case "Survive": isTimerTargetd = true; break;
+            case "Survive": isTimerTargeted = true; break;
         }
     }
 
@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour {
             minutesText.text = string.Format("{0}" + string.Empty, minutes);
             SecondsText.text = string.Format("{0}" + string.Empty, seconds);
         }
-        if (isTimerTargetd) {
+        if (isTimerTargeted) {
             // On "Survive" missions currentValue counts whole elapsed seconds. The bar therefore
             // fills as seconds divided by missionValue.
             currentValue = (minutes * 60) + seconds;
@@ -235,8 +235,8 @@ public class GameManager : MonoBehaviour {
     void AddGems() {
         // Stores this run's gem count only when it is at least the saved best for the current
         // mission.
-        if (gemsCount >= GameData.GetMissionGems(GameData.GetCurrentMissioNo())) {
-            GameData.SetMissionGems(GameData.GetCurrentMissioNo(), gemsCount);
+        if (gemsCount >= GameData.GetMissionGems(GameData.GetCurrentMissionNo())) {
+            GameData.SetMissionGems(GameData.GetCurrentMissionNo(), gemsCount);
         }
     }
 
@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour {
         int total = currentCoins + GetObjBonus() + GetSurviveBonus();
         totalTxt_COM.text = string.Empty + total;
         // Moves the current mission number forward after either outcome.
-        GameData.SetCurrentMissionNo(GameData.GetCurrentMissioNo() + 1);
+        GameData.SetCurrentMissionNo(GameData.GetCurrentMissionNo() + 1);
     }
 
     public void OnResultClose() {
@@ -351,7 +351,7 @@ public class GameManager : MonoBehaviour {
             // The next mission is unlocked and announced only once. Later calls just keep the flag
             // set.
             if (!isMissionCompleted) {
-                int missionNo = GameData.GetCurrentMissioNo();
+                int missionNo = GameData.GetCurrentMissionNo();
                 missionNo++;
                 GameData.SetMissionUnlockTo("true", missionNo);
                 MessageSubBar("MISSION COMPLETED", 1);
@@ -540,11 +540,11 @@ public class GameManager : MonoBehaviour {
         _t.GetComponent<TextMesh>().color = textColor[1];
     }
 
-    void LoadXByFishCollectedSequence(Vector3 atPoiont) {
+    void LoadXByFishCollectedSequence(Vector3 atPoint) {
         if (Time.time > currentFishCollectedTime + 1) {
             currentFishCollectedTime = Time.time;
             fishCollectedInSequence++;
-            LoadXByFishCollectedSequence(atPoiont);
+            LoadXByFishCollectedSequence(atPoint);
         }
         else {
             currentFishCollectedTime = Time.time;
@@ -553,13 +553,13 @@ public class GameManager : MonoBehaviour {
         // Whole division by 5 means the X text appears only once the count reaches 10 or more.
         int _xType = fishCollectedInSequence / 5;
         if (_xType > 1) {
-            if (xRoutin != null) {
-                StopCoroutine(xRoutin);
+            if (xRoutine != null) {
+                StopCoroutine(xRoutine);
             }
             // Restarting the timer means the reset happens 10 seconds after the latest qualifying
             // catch.
-            xRoutin = StartCoroutine(ResetXRoutineWithInSecond(10));
-            LoadXText(atPoiont);
+            xRoutine = StartCoroutine(ResetXRoutineWithInSecond(10));
+            LoadXText(atPoint);
         }
     }
 

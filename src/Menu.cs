@@ -107,7 +107,7 @@ public class Menu : MonoBehaviour
             invalid.SetActive(true);
             valid.SetActive(false);
         }
-        currentMissionNo = GameData.GetCurrentMissioNo();
+        currentMissionNo = GameData.GetCurrentMissionNo();
         instance = this;
         CheckBgMusic();
         AdjustContentScrollerLevel();
@@ -265,7 +265,7 @@ public class Menu : MonoBehaviour
     {
         if (!IsClickAble()) { return; }
         DeTweenMenu();
-        Invoke("TweenSetttings", 0.25f);
+        Invoke("TweenSettings", 0.25f);
     }
 
     public void OnPlayAtMenu()
@@ -277,7 +277,7 @@ public class Menu : MonoBehaviour
     }
     #endregion
     #region Settings
-    void TweenSetttings()
+    void TweenSettings()
     {
         currentPage = "Settings";
         Animate(settingsPanel, "In");

@@ -255,7 +255,7 @@ public class GameTests
         Assert.Contains("text=\"15\"", s.Show("surviveBonus_Txt_COM"));
         Assert.Contains("text=\"10\"", s.Show("bonusObjTxt_COM"));
         Assert.Contains("text=\"25\"", s.Show("totalTxt_COM"));
-        Assert.Equal(2, GameData.GetCurrentMissioNo());
+        Assert.Equal(2, GameData.GetCurrentMissionNo());
         s.Do("call ShowRatePanel");
         Assert.Contains("active=False", s.Show("resultPanel"));
         s.Do("call OnCloseRatePanel", "call WatchToGetCoinsAtResult");
@@ -301,6 +301,6 @@ public class GameTests
         Assert.Contains("text=\"1000\"", s.Show("coinsTxt"));
         Assert.Contains("text=\"1000\"", s.Show("starsTxt"));
         Assert.True(GameData.IsMissionUnlock(2));
-        Assert.Equal(2, GameData.GetCurrentMissioNo());
+        Assert.Equal(2, GameData.GetCurrentMissionNo());
     }
 }

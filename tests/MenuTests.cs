@@ -89,10 +89,10 @@ public class MenuTests
         var s = new Session(() => GameData.SetMissionUnlockTo("true", 3));
         s.Choose(4);
         Assert.Contains("active=True", s.Show("page_missionLock"));
-        Assert.Equal(1, GameData.GetCurrentMissioNo());
+        Assert.Equal(1, GameData.GetCurrentMissionNo());
         Assert.DoesNotContain("anim[In", s.Show("featurePanel_PS"));
         s.Do("click Mission3", "wait 0.5");
-        Assert.Equal(3, GameData.GetCurrentMissioNo());
+        Assert.Equal(3, GameData.GetCurrentMissionNo());
         Assert.Equal("Jump", GameData.currentMission.missionType);
         Assert.Contains("anim[In", s.Show("featurePanel_PS"));
     }

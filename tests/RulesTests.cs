@@ -8,7 +8,7 @@ public class RulesTests
     public void GameData_DefaultsKeysAndUnlockOnlyOnTrue()
     {
         new Session();
-        Assert.Equal((0, 0, 0, 1, 1), (GameData.GetCoins(), GameData.GetStars(), GameData.GetHighScore(), GameData.GetCurrentMissioNo(), GameData.GetCurrentPlayerNo()));
+        Assert.Equal((0, 0, 0, 1, 1), (GameData.GetCoins(), GameData.GetStars(), GameData.GetHighScore(), GameData.GetCurrentMissionNo(), GameData.GetCurrentPlayerNo()));
         Assert.Equal("10", GameData.GetPlayer("Speed", 2));
         Assert.Equal("10", PlayerPrefs.GetString("Player2Speed"));
         Assert.Equal("0", GameData.GetPlayer("Colour", 2));
