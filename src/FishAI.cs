@@ -383,7 +383,7 @@ public class FishAI : MonoBehaviour {
     {
         // Re-rolls recursively until the direction differs from the current one; starting from
         // none, the first roll always differs.
-        var temporary = _currentDirection;
+        var previousDirection = _currentDirection;
         switch (Random.Range(0, 2))
         {
             case 0:
@@ -395,7 +395,7 @@ public class FishAI : MonoBehaviour {
                 break;
 
         }
-        if (_currentDirection == temporary)
+        if (_currentDirection == previousDirection)
         {
             ChooseRandomDirectionLeftOrRight();
         }
@@ -408,7 +408,7 @@ public class FishAI : MonoBehaviour {
             ChooseRandomDirectionLeftOrRight();
             return;
         }
-        var temporary = _currentDirection;
+        var previousDirection = _currentDirection;
         // Yields 0..5. Each up or down pick draws a fresh pitch.
         switch (Random.Range(0, 6))
         {
@@ -440,7 +440,7 @@ public class FishAI : MonoBehaviour {
                 break;
 
         }
-        if (_currentDirection == temporary)
+        if (_currentDirection == previousDirection)
         {
             ChooseRandomDirection();
         }

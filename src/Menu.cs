@@ -504,12 +504,12 @@ public class Menu : MonoBehaviour
             BuyButton.SetActive(true);
         }
 
-        PlayerFeatures temp = GameData.GetPlayerFeature(playerNo);
+        PlayerFeatures features = GameData.GetPlayerFeature(playerNo);
         // Fill = (stored value − min) / max; for example stored 6, min 2, max 8 gives 0.5. The
         // stored string must parse as a float, otherwise float.Parse throws.
-        sizeFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Size", playerNo)) - temp.minSize) / (float)temp.maxSize;
-        speedFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Speed", playerNo)) - temp.minSpeed) / (float)temp.maxSpeed;
-        boostFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Boost", playerNo)) - temp.minBoost) / (float)temp.maxBoost;
+        sizeFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Size", playerNo)) - features.minSize) / (float)features.maxSize;
+        speedFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Speed", playerNo)) - features.minSpeed) / (float)features.maxSpeed;
+        boostFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Boost", playerNo)) - features.minBoost) / (float)features.maxBoost;
 
         TweenPlayer();
 

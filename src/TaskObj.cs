@@ -8,7 +8,7 @@ public class TaskObj : MonoBehaviour
 {
     public TypeOfTaskObj typeOfObj = TypeOfTaskObj.none;
 	
-	bool isTrigger=false;
+	bool isTriggered=false;
 	
 	public enum TypeOfTaskObj
 	{
@@ -48,11 +48,11 @@ public class TaskObj : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 		// Latched on first contact so a lingering whale is never counted twice.
-		if(isTrigger) return;
+		if(isTriggered) return;
 		
 		if(other.GetComponent<WhaleController>() != null)
 		{
-			isTrigger = true;
+			isTriggered = true;
 			if(IsTarget())
 				GameManager.instance.OnMissionValueCollected();
 			GameManager.instance.OnObjectCollected(GetName());

@@ -75,8 +75,8 @@ public class WhaleController : MonoBehaviour
 	
 	public void IncreaseSizeToMax()
 	{
-		PlayerFeatures ff =	GameData.GetPlayerFeature(thisPlayerNo);
-		iTween.ScaleTo(gameObject, iTween.Hash("x",ff.maxSize,"y",ff.maxSize,"z",ff.maxSize, "time",1, "easeType", iTween.EaseType.easeInSine));
+		PlayerFeatures features =	GameData.GetPlayerFeature(thisPlayerNo);
+		iTween.ScaleTo(gameObject, iTween.Hash("x",features.maxSize,"y",features.maxSize,"z",features.maxSize, "time",1, "easeType", iTween.EaseType.easeInSine));
 
 	}
 	
