@@ -142,12 +142,11 @@ public class GameManager : MonoBehaviour {
     void LoadPlayer() {
         int currentPlayerNo = GameData.GetCurrentPlayerNo();
         player[currentPlayerNo].SetActive(true);
-        PlayerFeatures _features = GameData.GetPlayerFeature(GameData.GetCurrentPlayerNo());
-        _playerFeature = _features;
+        _playerFeature = GameData.GetPlayerFeature(currentPlayerNo);
         float sizeNow = float.Parse(GameData.GetPlayer("Size", currentPlayerNo));
         // The grow-by-ad offer only appears while the stored size is below this whale's maxSize.
         // Until the player answers, Update does nothing because isGamePause is set.
-        if (sizeNow < _features.maxSize) {
+        if (sizeNow < _playerFeature.maxSize) {
             isGamePause = true;
             HideInGameContent();
             ShowPopUp(page_increaseWhaleSize);
@@ -203,8 +202,8 @@ public class GameManager : MonoBehaviour {
         }
         else {
             onlySecondsText.text = string.Empty;
-            minutesText.text = string.Format("{0}" + string.Empty, minutes);
-            SecondsText.text = string.Format("{0}" + string.Empty, seconds);
+            minutesText.text = string.Format("{0}", minutes);
+            SecondsText.text = string.Format("{0}", seconds);
         }
         if (isTimerTargeted) {
             // On "Survive" missions currentValue counts whole elapsed seconds. The bar therefore

@@ -507,9 +507,9 @@ public class Menu : MonoBehaviour
         PlayerFeatures features = GameData.GetPlayerFeature(playerNo);
         // Fill = (stored value − min) / max; for example stored 6, min 2, max 8 gives 0.5. The
         // stored string must parse as a float, otherwise float.Parse throws.
-        sizeFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Size", playerNo)) - features.minSize) / (float)features.maxSize;
-        speedFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Speed", playerNo)) - features.minSpeed) / (float)features.maxSpeed;
-        boostFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Boost", playerNo)) - features.minBoost) / (float)features.maxBoost;
+        sizeFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Size", playerNo)) - features.minSize) / features.maxSize;
+        speedFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Speed", playerNo)) - features.minSpeed) / features.maxSpeed;
+        boostFillingBar.fillAmount = (float.Parse(GameData.GetPlayer("Boost", playerNo)) - features.minBoost) / features.maxBoost;
 
         TweenPlayer();
 
@@ -794,7 +794,7 @@ public class Menu : MonoBehaviour
     public void WatchVideoValid()
     {
 
-        rewardType = ("ValidWatch");
+        rewardType = "ValidWatch";
         if (JUnityAds.instance)
         {
             JUnityAds.instance.GiveRewards();
@@ -848,8 +848,7 @@ public class Menu : MonoBehaviour
                 // once.
                 GameData.SetMissionUnlockTo("true", currentMissionClick);
                 ShowPopUp(page_successUnlockMission);
-                var thisMissionButtons = FindObjectsOfType<MissionButton>();
-                foreach (MissionButton missionButton in thisMissionButtons)
+                foreach (MissionButton missionButton in FindObjectsOfType<MissionButton>())
                 {
 
                     missionButton.CheckMissionLock();

@@ -139,11 +139,11 @@ public class SpawnPoint : MonoBehaviour {
 		switch(_fishKind)
 		{
 			case FishKind.crab:
-		return whichFish = "Crab";
+		return "Crab";
 			case FishKind.treasure:
-		return whichFish = "Treasure";
+		return "Treasure";
 			case FishKind.smallFishSet:
-		return whichFish = "SmallFishSet";
+		return "SmallFishSet";
 			default:
 				
 		switch(randomVal)

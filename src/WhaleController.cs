@@ -202,10 +202,8 @@ public class WhaleController : MonoBehaviour
 		_rigid.AddForce(GetComponent<Camera>().transform.forward * -speedValue * pivotPoint * _rigid.mass * forceSpeed *  boostSpeed * boostForce);
 		}
 		
-		float xPos = 0;
-	
 		// x is pinned to 0, keeping the whale in the y-z plane.
-		Vector3 pos = new Vector3(xPos,transform.position.y,transform.position.z);
+		Vector3 pos = new Vector3(0,transform.position.y,transform.position.z);
 		transform.position = pos;
 		
 		if(xVal!=0 || yVal!=0)
